@@ -1,0 +1,9 @@
+CREATE TABLE IF NOT EXISTS AgencyVariables (
+	VariableKey INTEGER PRIMARY KEY AUTOINCREMENT,
+	Name TEXT NOT NULL UNIQUE,
+	Type INTEGER NOT NULL,
+	ValueAsString TEXT,
+	ValueAsInt INTEGER,
+	ValueAsFloat REAL,
+	ValueAsDateTime DATETIME
+);
