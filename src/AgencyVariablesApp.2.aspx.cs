@@ -257,10 +257,15 @@ namespace Welririx.Core.AgencyVariables
 				if (objVariable != null)
 				{
 					objVariable.PrimaryKey = key;
-					// The LoadByKey result is ignored; a key that is not found still opens the
-					// form with whatever the component holds.
-					objVariable.LoadByKey();
+					// A key that is not found, or a load that fails, opens no form.
+					res = objVariable.LoadByKey();
 					CompList.Add(objVariable, m_AgencyVarCompId);
+					if ((!res.IsSuccess) || (res == Result.NoDataFound))
+					{
+						String errmsg = "";
+						ServerApplication.Strings.LoadLocalString(ref errmsg, this, "LoadAgencyVariable");
+						return new Result(m_ErrorAgencyVariables, ResultSeverity.Error, errmsg, res.Exception);
+					}
 				}
 				// Set the mode to Update
 				this.SaveStateValue("CurrentPage", CurrentPage.AgencyVariableData);
@@ -304,6 +309,7 @@ namespace Welririx.Core.AgencyVariables
 					// The shared instance is taken out of CompList and reused for each key; a new
 					// one is put back after the loop.
 					CompList.Remove(objVariable, m_AgencyVarCompId);
+					Result resFailed = Result.Success;
 
 					// Go to each of the keys that was deleted and load the the IAgencyVariable class with the its key
 					foreach (object key in objGridState.DeletedKeys)
@@ -329,12 +335,15 @@ namespace Welririx.Core.AgencyVariables
 
 									// Find if the key is in the Collection. If our primary is not found, then that
 									// record may have been removed 
-									foreach (IAgencyVariables item in objVariableCollection)
+									if (objVariableCollection != null)
 									{
-										if ((int)item.PrimaryKey == deletedKey)
+										foreach (IAgencyVariables item in objVariableCollection)
 										{
-											objVariableCollection.Remove(item);
-											break;
+											if ((int)item.PrimaryKey == deletedKey)
+											{
+												objVariableCollection.Remove(item);
+												break;
+											}
 										}
 									}
 
@@ -354,18 +363,20 @@ namespace Welririx.Core.AgencyVariables
 
 									// Refresh the Grid
 									res += objGridState.Refresh(true);
+									resFailed += res;
 								}
 							}
 							catch (System.Exception ex)
 							{
 								String errmsg = "";
 								ServerApplication.Strings.LoadLocalString(ref errmsg, this, "DeleteRecordAgencyVariable");
-								// A failure inside the loop returns at once, so the working
-								// component is not recreated and later keys are not tried.
-								return new Result(m_ErrorAgencyVariables, ResultSeverity.Error, errmsg, ex);
+								// A failure inside the loop stops it; later keys are not tried.
+								res = new Result(m_ErrorAgencyVariables, ResultSeverity.Error, errmsg, ex);
+								break;
 							}
 						}
 					}
+					res += resFailed;
 					// Recreate the AgencyVariable component
 					objVariable = ServerApplication.NewComponent("Welririx.Core.AgencyVariables.AgencyVariables", null, this.CurrentUser) as IAgencyVariables;
 					if (objVariable != null)

@@ -154,7 +154,16 @@ namespace Welririx.Tests
 			Assert.Equal(writes, Writes());
 
 			String popUp = browser.Post(Form, form, "view$EditBox1", "2027-01-02", "btnSave", "Save");
-			Assert.Contains("<td>dated</td><td>DateTime</td><td></td><td></td><td></td><td>01/02/2027 00:00:00</td>", Rows(browser.Callback(modal, popUp)));
+			main = browser.Callback(modal, popUp);
+			Assert.Contains("<td>dated</td><td>DateTime</td><td></td><td></td><td></td><td>01/02/2027 00:00:00</td>", Rows(main));
+
+			// A row that another session deleted opens no form.
+			Browser other = new Browser();
+			String otherMain = other.Get("");
+			other.Post(App, otherMain, "gridVariables", Key(otherMain, "dated"), "button2", "Delete");
+			modal = browser.Post(App, main, "__EVENTTARGET", "gridVariables", "__EVENTARGUMENT", Key(main, "dated"));
+			Assert.Contains("alert('The variable could not be loaded.')", modal);
+			Assert.DoesNotContain("iframe", modal);
 		}
 
 		[Fact]
